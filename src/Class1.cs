@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
+using Color = iTextSharp.text.BaseColor;
 
 /// <summary>
 /// Simple wrapper around iTextSharp for creating a PDF document

@@ -3,6 +3,7 @@ using System.IO;
 
 using iTextSharp.text;
 using iTextSharp.text.pdf;
+using Color = iTextSharp.text.BaseColor;
 
 namespace PDF_Tests
 {
@@ -119,7 +120,7 @@ namespace PDF_Tests
             // set the title text
             if (HeaderLeft + HeaderTitle + HeaderRight != string.Empty)
             {
-                cb.SetRGBColorFill(100, 100, 100);
+                cb.SetRgbColorFill(100, 100, 100);
                 cb.BeginText();
                 cb.SetFontAndSize(bf, 8);
 
@@ -148,7 +149,7 @@ namespace PDF_Tests
                 cell.BorderWidth = 0;
                 table.AddCell(cell);
 
-                cb.SetRGBColorFill(0, 0, 0);
+                cb.SetRgbColorFill(0, 0, 0);
                 table.WriteSelectedRows(0, -1, pageSize.GetLeft(40), pageSize.GetTop(30), cb);
             }
         }
@@ -164,7 +165,7 @@ namespace PDF_Tests
 
             float len = bf.GetWidthPoint(text, 8);
             iTextSharp.text.Rectangle pageSize = document.PageSize;
-            cb.SetRGBColorFill(100, 100, 100);
+            cb.SetRgbColorFill(100, 100, 100);
 
             cb.BeginText();
             cb.SetFontAndSize(bf, 8);
