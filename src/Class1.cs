@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Color = iTextSharp.text.BaseColor;
@@ -480,7 +481,7 @@ public class Writer
     {
         // convert known sizes to iTextSharp.text.Rectangle object
         string strSize = pageSize.ToString();
-        Rectangle r = PageSize.GetRectangle(strSize);
+        Rectangle r = (Rectangle)typeof(PageSize).GetField(strSize[0] + strSize.Substring(1).Replace("_", ""), BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase).GetValue(null); // the port names the fields without underscores (but _11X17)
 
         // do rotation, if needed
         if (portrait)

@@ -93,6 +93,36 @@ public class WriterTests : IDisposable
         pdf.Close();
     }
 
+    [Fact]
+    public void EveryPageSizeLandscapeAndCustomSizeGiveTheirPages()
+    {
+        string path = NewPath();
+        Writer pdf = new Writer(path);
+        Writer.PDFPageSize[] sizes = Enum.GetValues<Writer.PDFPageSize>();
+        pdf.Open();
+        foreach (Writer.PDFPageSize size in sizes)
+        {
+            pdf.SetNextPageLayout(size, true);
+            pdf.NewPage();
+            pdf.AddPhrase(size.ToString());
+        }
+        pdf.SetNextPageLayout(Writer.PDFPageSize.A4, false);
+        pdf.NewPage();
+        pdf.AddPhrase("landscape");
+        pdf.SetNextPageLayout(300, 400);
+        pdf.NewPage();
+        pdf.AddPhrase("custom");
+        pdf.Close();
+
+        PdfReader reader = new PdfReader(path);
+        Assert.Equal(sizes.Length + 2, reader.NumberOfPages);
+        Func<int, string> pageSize = page => reader.GetPageSizeWithRotation(page).Width + " x " + reader.GetPageSizeWithRotation(page).Height;
+        Assert.Equal("612 x 792", pageSize(1 + Array.IndexOf(sizes, Writer.PDFPageSize.LETTER)));
+        Assert.Equal("792 x 1224", pageSize(1 + Array.IndexOf(sizes, Writer.PDFPageSize._11X17)));
+        Assert.Equal("842 x 595", pageSize(sizes.Length + 1));
+        Assert.Equal("300 x 400", pageSize(sizes.Length + 2));
+    }
+
     private string TableContent(string[,] data, bool colourAlternateLines)
     {
         string path = NewPath();
