@@ -228,7 +228,7 @@ public class Writer
     /// <param name="colour">Uses the 32-bit uint color format 0xTTRRGGBB; where TT=Transparency; RR,GG,BB|Red,Green,Blue Color</param>
     public void SetFont(PDFFont font, float size, PDFFontStyle style, uint colour)
     {
-        string FontName = font.ToString();
+        string FontName = font.ToString().Replace("_", "-"); // FontFactory knows TIMES_ROMAN as Times-Roman
         byte[] c = GetColour(colour);
 
         p_currentFont = FontFactory.GetFont(FontName, size, GetFontStyle(style), new Color(c[2], c[1], c[0]));

@@ -123,6 +123,31 @@ public class WriterTests : IDisposable
         Assert.Equal("300 x 400", pageSize(sizes.Length + 2));
     }
 
+    [Fact]
+    public void TextIsWrittenInTheFontStyleAndColourSet()
+    {
+        string path = NewPath();
+        Writer pdf = new Writer(path);
+        pdf.Open();
+        foreach (Writer.PDFFont font in Enum.GetValues<Writer.PDFFont>())
+        {
+            pdf.SetFont(font, 10, Writer.PDFFontStyle.NORMAL, 0xFF000000);
+            pdf.AddPhrase("a");
+        }
+        pdf.SetFont(Writer.PDFFont.TIMES_ROMAN, 14, Writer.PDFFontStyle.BOLD, 0xFF0000FF);
+        pdf.AddPhrase("bold phrase");
+        pdf.AddParagraph("bold paragraph", Writer.PDFHorizAlign.RIGHT);
+        pdf.Close();
+
+        PdfReader reader = new PdfReader(path);
+        string[] fonts = Resources(reader, 1, PdfName.Font).Select(font => font.Get(PdfName.Basefont).ToString()).OrderBy(name => name).ToArray();
+        Assert.Equal(new[] { "/Courier", "/Helvetica", "/Symbol", "/Times-Bold", "/Times-Roman", "/ZapfDingbats" }, fonts);
+        string content = Content(reader, 1);
+        Assert.Contains("0 0 1 rg", content);
+        Assert.Contains("(bold phrase)", content);
+        Assert.Contains("(bold paragraph)", content);
+    }
+
     private string TableContent(string[,] data, bool colourAlternateLines)
     {
         string path = NewPath();
