@@ -81,6 +81,15 @@ public class WriterTests : IDisposable
             PdfDictionary template = Resources(reader, page, PdfName.Xobject).Single();
             Assert.Contains("(2)Tj", Encoding.Latin1.GetString(PdfReader.GetStreamBytes((PrStream)template)));
         }
+
+        // only the left header text: the titles and the right text are left null
+        path = NewPath();
+        pdf = new Writer(path);
+        pdf.AddSimpleHeaderFooter(null, "Left Only", null, null);
+        pdf.Open();
+        pdf.AddPhrase("one");
+        pdf.Close();
+        Assert.Contains("(Left Only)", Content(new PdfReader(path), 1));
     }
 
     [Fact]

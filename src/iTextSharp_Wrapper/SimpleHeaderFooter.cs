@@ -124,7 +124,7 @@ namespace PDF_Tests
                 cb.BeginText();
                 cb.SetFontAndSize(bf, 8);
 
-                cb.ShowTextAligned(PdfContentByte.ALIGN_CENTER, HeaderTitle, pageSize.Width / 2, pageSize.GetTop(30), 0);
+                cb.ShowTextAligned(PdfContentByte.ALIGN_CENTER, HeaderTitle ?? string.Empty, pageSize.Width / 2, pageSize.GetTop(30), 0);
                 cb.EndText();
 
 
@@ -177,7 +177,7 @@ namespace PDF_Tests
             // lower title
             cb.BeginText();
             cb.SetFontAndSize(bf, 8);
-            cb.ShowTextAligned(PdfContentByte.ALIGN_CENTER, FooterTitle, pageSize.Width / 2, pageSize.GetBottom(30), 0);
+            cb.ShowTextAligned(PdfContentByte.ALIGN_CENTER, FooterTitle ?? string.Empty, pageSize.Width / 2, pageSize.GetBottom(30), 0);
             cb.EndText();
 
             // footer - printed on
