@@ -419,11 +419,11 @@ public class Writer
     /// <param name="scalePercent">The percent-scale of the image (100=100%, 50=50%, etc..) | ((iTextSharp.text.Image)OBJECT).scalepercent(scalepercent)</param>
     public void AddImage(string fileName, PDFHorizAlign align, float scalePercent)
     {
-        Image gif = Image.GetInstance(fileName);
-        gif.Alignment = GetImageAlignment(align);
-        gif.ScalePercent(scalePercent);
+        Image image = Image.GetInstance(fileName);
+        image.Alignment = GetImageAlignment(align);
+        image.ScalePercent(scalePercent);
 
-        document.Add(gif);
+        document.Add(image);
     }
 
     /// <summary>
