@@ -584,19 +584,19 @@ public class Writer
         switch (style)
         {
             case PDFFontStyle.BOLD:
-                return (int)iTextSharp.text.Font.BOLD;
+                return iTextSharp.text.Font.BOLD;
             case PDFFontStyle.BOLDITALIC:
-                return (int)iTextSharp.text.Font.BOLDITALIC;
+                return iTextSharp.text.Font.BOLDITALIC;
             case PDFFontStyle.ITALIC:
-                return (int)iTextSharp.text.Font.ITALIC;
+                return iTextSharp.text.Font.ITALIC;
             case PDFFontStyle.NORMAL:
-                return (int)iTextSharp.text.Font.NORMAL;
+                return iTextSharp.text.Font.NORMAL;
             case PDFFontStyle.STRIKETHRU:
-                return (int)iTextSharp.text.Font.STRIKETHRU;
+                return iTextSharp.text.Font.STRIKETHRU;
             case PDFFontStyle.UNDERLINE:
-                return (int)iTextSharp.text.Font.UNDERLINE;
+                return iTextSharp.text.Font.UNDERLINE;
             default:
-                return (int)iTextSharp.text.Font.NORMAL;
+                return iTextSharp.text.Font.NORMAL;
         } // switch (style...
     }
 
