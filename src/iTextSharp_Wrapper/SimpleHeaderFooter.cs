@@ -95,7 +95,7 @@ namespace PDF_Tests
             {
                 PrintTime = DateTime.Now;
                 bf = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false);
-                hf = FontFactory.GetFont("HELVETICA", BaseFont.CP1252, false, 8f, 0, new Color(100, 100, 100));
+                hf = FontFactory.GetFont("HELVETICA", BaseFont.CP1252, false, 8f, iTextSharp.text.Font.NORMAL, new Color(100, 100, 100));
                 cb = writer.DirectContent;
                 template = cb.CreateTemplate(50, 50);
             }
